@@ -1,0 +1,6 @@
+namespace RadTreeListViewDragAndDropSample_WPF
+{
+    public partial class App : System.Windows.Application
+    {
+    }
+}
