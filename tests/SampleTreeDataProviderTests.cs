@@ -21,5 +21,15 @@ namespace RadTreeListViewDragAndDropSample_WPF.Tests
             Assert.Equal(new[] { "Document1", "Document2", "Document3" }, Descriptions(items[1].SubItems));
         }
 
+        [Fact]
+        public void AddFolder2AddsTheSameFolderAgainToTheBoundRoot()
+        {
+            ObservableCollection<FileItem> items = SampleTreeDataProvider.GetSampleData();
+
+            SampleTreeDataProvider.AddFolder2();
+
+            Assert.Equal(new[] { "Folder1", "Folder2", "Folder2" }, Descriptions(items));
+            Assert.Same(items[1], items[2]);
+        }
     }
 }
