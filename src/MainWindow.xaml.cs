@@ -44,7 +44,7 @@ namespace RadTreeListViewDragAndDropSample_WPF
                 dragCue.DragTooltipContent = "hello";
             }
 
-            if (e.Options.Status == Telerik.Windows.Controls.DragDrop.DragStatus.DropComplete)
+            if (e.Options.Status == Telerik.Windows.Controls.DragDrop.DragStatus.DropComplete && e.Options.Destination is GridViewRow)
             {
                 Collection<object> draggedItems = e.Options.Payload as Collection<object>;
                 // Only the first dragged item is moved, even when the payload holds several.
@@ -62,10 +62,15 @@ namespace RadTreeListViewDragAndDropSample_WPF
         /// Detaches the item first, then re-inserts it relative to the target, so it is never in
         /// two collections at once. Because removal happens before the target's index is read,
         /// dropping an item after a sibling that preceded it still lands it right after that
-        /// sibling.
+        /// sibling. An item dropped on itself or on an item below it stays where it is.
         /// </summary>
         private void MoveItem(FileItem droppedItem, FileItem targetItem, TreeListViewDropPosition relativeDropPosition)
         {
+            if (droppedItem == targetItem || this.GetParentCollection(droppedItem.SubItems, targetItem) != null)
+            {
+                return;
+            }
+
             ObservableCollection<FileItem> rootItems = (ObservableCollection<FileItem>)this.treeView.ItemsSource;
             var parentCollection = this.GetParentCollection(rootItems, droppedItem);
             parentCollection.Remove(droppedItem);
